@@ -164,19 +164,17 @@ public partial class RMScript : RandomMap {
     //     then spawn a new camp of MilitaryUnit triggered at Time and then every Interval until it has Count
     AddConditionalCamp("NPC_Badari_Slinger", 300f, 11f, 6, 6, "Eg_Bldg_GuardTower");
     AddConditionalCamp("NPC_Badari_Spearman", 300f, 11f, 6, 12, "Eg_Inf_Axeman");
-    // "Npc_Badari_Axeman" differs in case from "NPC_Badari_Axeman" used elsewhere; it is passed
-    // through as written.
-    AddConditionalCamp("Npc_Badari_Axeman", 300f, 11f, 6, 12, "Eg_Arc_Slinger");
+    AddConditionalCamp("NPC_Badari_Axeman", 300f, 11f, 6, 12, "Eg_Arc_Slinger");
     AddConditionalCamp("Eg_Cav_CamelRider", 300f, 41f, 3, 16, "Eg_Inf_Spearman");
 
     AddConditionalCamp("NPC_Badari_Slinger", 480f, 17f, 10, 12, "Eg_Bldg_GuardTower");
     AddConditionalCamp("NPC_Badari_Spearman", 480f, 18f, 10, 24, "Eg_Inf_Axeman");
-    AddConditionalCamp("Npc_Badari_Axeman", 480f, 19f, 10, 24, "Eg_Arc_Slinger");
+    AddConditionalCamp("NPC_Badari_Axeman", 480f, 19f, 10, 24, "Eg_Arc_Slinger");
     AddConditionalCamp("Eg_Cav_WarElephant", 480f, 61f, 1, 1, "Eg_Bldg_Fortress");
 
     AddConditionalCamp("NPC_Badari_Slinger", 600f, 21f, 14, 18, "Eg_Bldg_GuardTower");
     AddConditionalCamp("NPC_Badari_Spearman", 600f, 23f, 14, 30, "Eg_Inf_Axeman");
-    AddConditionalCamp("Npc_Badari_Axeman", 600f, 25f, 14, 30, "Eg_Arc_Slinger");
+    AddConditionalCamp("NPC_Badari_Axeman", 600f, 25f, 14, 30, "Eg_Arc_Slinger");
     AddConditionalCamp("Eg_Cav_WarElephant", 600f, 61f, 2, 3, "Eg_Bldg_Fortress");
 
     // These six camps share one start time but use rising thresholds, so larger player armies
