@@ -303,9 +303,7 @@ public partial class RMScript : RandomMap {
       TriggerCondition_QuestVarCheck(strReqQuestVar, "==", 0); // only make the camp if the ReqQuestVar was 0.
     }
 
-    // This uses the literal 180, the same value as m_MaxPopAllowed; changing one does not change
-    // the other.
-    TriggerCondition_PlayerPopulation(playerID, "<", 180); // only make the camp if the player is below 180 population
+    TriggerCondition_PlayerPopulation(playerID, "<", m_MaxPopAllowed); // only make the camp if the player is below the allowed population
 
     TriggerCondition_QuestVarCheck("ATTACK_COMPLETE", "==", 0);
 
