@@ -221,7 +221,6 @@ public partial class RMScript : RandomMap {
     int move_trigger = -1;
 
     int spawnLoopTriggerID = -1; // used for repeated spawning
-    int factoriesTriggerID = -1;
     int armyID;
     // Army holding the placed factory
     int factoryArmyID = -1;
@@ -323,7 +322,7 @@ public partial class RMScript : RandomMap {
       // The spawn trigger starts off; the start trigger below fires it after nStartDelay.
       SetTriggerActive(false);
 
-      factoriesTriggerID = CreateTrigger(army_action_name + m_CurrentCampIndex + "_TRIGGER_START", true, false);
+      CreateTrigger(army_action_name + m_CurrentCampIndex + "_TRIGGER_START", true, false);
       TriggerCondition_Timer(nStartDelay);
 
       TriggerEffect_FireEvent(spawnLoopTriggerID);
