@@ -81,7 +81,7 @@ public partial class RMScript : RandomMap {
     RandomMap.SetSkipBeautify(true);
 
     Class questTargetClass = new Class("questTargets");
-    ClassDistanceConstraint q_c = new ClassDistanceConstraint("quest target constraint", questTargetClass, 30.0f);
+    ClassDistanceConstraint questTargetConstraint = new ClassDistanceConstraint("quest target constraint", questTargetClass, 30.0f);
     // Places the scenario's external objects into questTargetClass with no spacing.
     PlaceExternalObjects(questTargetClass, 0f);
 
