@@ -200,8 +200,8 @@ public partial class RMScript : RandomMap {
     // Start delay and spawn interval pass straight through; each camp is placed at a random
     // fraction from 0.05 to 0.2 along both axes, so placement varies per map load.
     UtilsCA_MakeCampAtLoc(2, null, strUnitType, nStartDelay, nSpawnInterval, "270,0,270", null, RandomMap.RandFloat(0.05f, 0.2f), RandomMap.RandFloat(0.05f, 0.2f), null, nMaintainCount);
-    // Added after the camp call, so it is presumably attached to the last trigger created there;
-    // the camp only spawns once player 1 owns at least CheckCount of strCheckUnit.
+    // Added after the camp call, so it goes to the last trigger created there, the start trigger:
+    // the camp only starts spawning once player 1 owns at least CheckCount of strCheckUnit.
     TriggerCondition_PlayerUnitCount(1, strCheckUnit, ">=", CheckCount);
   }
   /// <summary>
